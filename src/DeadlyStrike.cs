@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+public class DeadlyStrike : SpecialSkill
+{
+    protected override void OnActiveProcess()
+    {
+        // Deals half the current enemy's max health.
+        var damage = Main.instance.currentEnemy.enemyModel.maxHp / 2f;
+
+        Main.instance.DoDamage(damage, null, 0, true);
+
+        StartCoroutine(WaitForActiveTime());
+    }
+
+    IEnumerator WaitForActiveTime()
+    {
+        var activeTime = GetActiveTime();
+        // Each step subtracts 0.2 but waits 0.02 s, so 5 units of active time end after about 0.5
+        // s.
+        while (activeTime > 0 && isDoActive)
+        {
+            activeTime -= 0.2f;
+            yield return new WaitForSeconds(0.02f);
+        }
+
+        isDoActive = false;
+    }
+
+    public override float GetActiveTime()
+    {
+        return 5;
+    }
+}
