@@ -18,7 +18,8 @@ public enum HeroTag
 	ULTRAMAN_ACE,
 	ULTRAMAN_JACK,
 	ULTRAMAN_ZOFFY,
-	ULTRAMAN_FATHER
+	ULTRAMAN_FATHER,
+	PLAYER = ULTRAMAN
 }
 
 public enum QuestOperateType

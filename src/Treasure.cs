@@ -155,7 +155,7 @@ public class TreasureModel
     public double xValue;
     public bool isAd;
 
-    public TreasureModel(string name, TreasureType type, double value, double xValue, bool isAd)
+    public TreasureModel(string name, TreasureType type, double value, double xValue = 1, bool isAd = false)
     {
         this.name = name;
         this.type = type;
