@@ -222,28 +222,32 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return DOTween.Play(new Tweener(target, duration, () =>
-            {
-                float from = target.position.x;
-                return p => { Vector3 v = target.position; v.x = from + (endValue - from) * p; target.position = v; };
-            }));
+            return DOMoveAxis(target, 0, endValue, duration);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Play(new Tweener(target, duration, () =>
-            {
-                float from = target.position.y;
-                return p => { Vector3 v = target.position; v.y = from + (endValue - from) * p; target.position = v; };
-            }));
+            return DOMoveAxis(target, 1, endValue, duration);
         }
 
         public static Tweener DOMoveZ(this Transform target, float endValue, float duration)
         {
+            return DOMoveAxis(target, 2, endValue, duration);
+        }
+
+        static Tweener DOMoveAxis(Transform target, int axis, float endValue, float duration)
+        {
             return DOTween.Play(new Tweener(target, duration, () =>
             {
-                float from = target.position.z;
-                return p => { Vector3 v = target.position; v.z = from + (endValue - from) * p; target.position = v; };
+                Vector3 start = target.position;
+                float from = axis == 0 ? start.x : axis == 1 ? start.y : start.z;
+                return p =>
+                {
+                    Vector3 v = target.position;
+                    float value = from + (endValue - from) * p;
+                    v = new Vector3(axis == 0 ? value : v.x, axis == 1 ? value : v.y, axis == 2 ? value : v.z);
+                    target.position = v;
+                };
             }));
         }
 

@@ -430,7 +430,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (value != null && value.GetType().IsClass && !(value is string) && value.GetType().IsSerializable && !(value is Delegate))
+            if (value != null && value.GetType().IsClass && !(value is string) && (value.GetType().Attributes & TypeAttributes.Serializable) != 0 && !(value is Delegate))
             {
                 object copy = Activator.CreateInstance(value.GetType());
                 CopyFields(value, copy, map);
