@@ -211,38 +211,35 @@ public class Main : MonoSingleton<Main>
     /// </summary>
     public void LeaveBoss ()
     {
-        if (!isBossFight)
+        if (isBossFight)
         {
-            return;
+            SwitchBossFight (false);
         }
-        isBossFight = false;
-        isLeaveBoss = true;
-        RemoveCurrentEnemy ();
-        RaiseUpdateWave ();
-        NextEnemy ();
     }
 
     public void FightBoss ()
     {
-        if (!isLeaveBoss)
+        if (isLeaveBoss)
         {
-            return;
+            SwitchBossFight (true);
         }
-        isLeaveBoss = false;
-        isBossFight = true;
-        RemoveCurrentEnemy ();
-        RaiseUpdateWave ();
-        NextEnemy ();
     }
 
-    private void RemoveCurrentEnemy ()
+    /// <summary>
+    /// The enemy on the field goes at once and the next one comes: the boss or the last wave.
+    /// </summary>
+    private void SwitchBossFight (bool isFight)
     {
+        isBossFight = isFight;
+        isLeaveBoss = !isFight;
         if (currentEnemy != null)
         {
             TapEnemyController enemy = currentEnemy;
             currentEnemy = null;
             enemy.Vanish ();
         }
+        RaiseUpdateWave ();
+        NextEnemy ();
     }
 
     private void NextEnemy ()
