@@ -19,26 +19,26 @@ public class GameWidget : MonoBehaviour
     private float countDownBossFightTime;
     private Coroutine countDownCoroutine;
 
-    void Start ()
+    void Start()
     {
         Main.instance.UpdateGold += UpdateGold;
         Main.instance.UpdateWave += UpdateWave;
-        UpdateGold ();
-        UpdateWave ();
+        UpdateGold();
+        UpdateWave();
     }
 
-    void Update ()
+    void Update()
     {
         TapEnemyController enemy = Main.instance.currentEnemy;
-        enemyHpLabel.text = enemy != null ? Main.instance.HumanReadableValueCount (enemy.enemyModel.currentHp) + " / " + Main.instance.HumanReadableValueCount (enemy.enemyModel.maxHp) : "";
+        enemyHpLabel.text = enemy != null ? Main.instance.HumanReadableValueCount(enemy.enemyModel.currentHp) + " / " + Main.instance.HumanReadableValueCount(enemy.enemyModel.maxHp) : "";
     }
 
-    private void UpdateGold ()
+    private void UpdateGold()
     {
-        goldLabel.text = Main.instance.HumanReadableValueCount (Main.instance.userData.gold);
+        goldLabel.text = Main.instance.HumanReadableValueCount(Main.instance.userData.gold);
     }
 
-    private void UpdateWave ()
+    private void UpdateWave()
     {
         stageLabel.text = "Stage " + (Main.instance.stageIndex + 1);
         if (Main.instance.isBossFight)
@@ -49,26 +49,26 @@ public class GameWidget : MonoBehaviour
         {
             waveLabel.text = "Wave " + Main.instance.waveCount + "/" + Main.instance.maxWaveCount;
         }
-        fightBossButtonGo.SetActive (Main.instance.isLeaveBoss);
+        fightBossButtonGo.SetActive(Main.instance.isLeaveBoss);
     }
 
-    public void StartCountDownBossFight (float time)
+    public void StartCountDownBossFight(float time)
     {
-        StopCountDownBossFight ();
+        StopCountDownBossFight();
         countDownBossFightTime = time;
-        countDownCoroutine = StartCoroutine (CountDownBossFight ());
+        countDownCoroutine = StartCoroutine(CountDownBossFight());
     }
 
-    public void StopCountDownBossFight ()
+    public void StopCountDownBossFight()
     {
         if (countDownCoroutine != null)
         {
-            StopCoroutine (countDownCoroutine);
+            StopCoroutine(countDownCoroutine);
         }
-        bossTimeGo.SetActive (false);
+        bossTimeGo.SetActive(false);
     }
 
-    public void AddCountDownBossFightTime (float time)
+    public void AddCountDownBossFightTime(float time)
     {
         countDownBossFightTime += time;
     }
@@ -76,21 +76,21 @@ public class GameWidget : MonoBehaviour
     /// <summary>
     /// At zero the boss leaves.
     /// </summary>
-    IEnumerator CountDownBossFight ()
+    IEnumerator CountDownBossFight()
     {
-        bossTimeGo.SetActive (true);
+        bossTimeGo.SetActive(true);
         while (countDownBossFightTime > 0)
         {
-            bossTimeLabel.text = countDownBossFightTime.ToString ("0.0");
+            bossTimeLabel.text = countDownBossFightTime.ToString("0.0");
             countDownBossFightTime -= 0.1f;
-            yield return new WaitForSeconds (0.1f);
+            yield return new WaitForSeconds(0.1f);
         }
-        bossTimeGo.SetActive (false);
-        Main.instance.LeaveBoss ();
+        bossTimeGo.SetActive(false);
+        Main.instance.LeaveBoss();
     }
 
-    public void FightBoss ()
+    public void FightBoss()
     {
-        Main.instance.FightBoss ();
+        Main.instance.FightBoss();
     }
 }

@@ -110,10 +110,7 @@ public class Main : MonoSingleton<Main>
         {
             return;
         }
-        if (DoTap != null)
-        {
-            DoTap ();
-        }
+        Raise (DoTap);
         playerHeroEntry.heroController.Attack ();
         DoDamage (playerHeroEntry.heroModel.dpt, playerHeroEntry.heroModel, 0, true);
         foreach (Skill skill in listSkill.ToArray ())
@@ -202,7 +199,7 @@ public class Main : MonoSingleton<Main>
                 totalWaveCount++;
             }
         }
-        RaiseUpdateWave ();
+        Raise (UpdateWave);
         NextEnemy ();
     }
 
@@ -238,7 +235,7 @@ public class Main : MonoSingleton<Main>
             currentEnemy = null;
             enemy.Vanish ();
         }
-        RaiseUpdateWave ();
+        Raise (UpdateWave);
         NextEnemy ();
     }
 
@@ -298,11 +295,11 @@ public class Main : MonoSingleton<Main>
         }
     }
 
-    private void RaiseUpdateWave ()
+    private static void Raise (MainEvent mainEvent)
     {
-        if (UpdateWave != null)
+        if (mainEvent != null)
         {
-            UpdateWave ();
+            mainEvent ();
         }
     }
     #endregion
@@ -321,10 +318,7 @@ public class Main : MonoSingleton<Main>
     public void AddGold (double gold)
     {
         userData.gold += gold;
-        if (UpdateGold != null)
-        {
-            UpdateGold ();
-        }
+        Raise (UpdateGold);
     }
 
     public void UseGold (double gold)
@@ -335,10 +329,7 @@ public class Main : MonoSingleton<Main>
     public void AddDiamond (double diamond)
     {
         userData.diamond += diamond;
-        if (UpdateDiamond != null)
-        {
-            UpdateDiamond ();
-        }
+        Raise (UpdateDiamond);
     }
 
     public void UseDiamond (double diamond)
@@ -432,7 +423,7 @@ public class Main : MonoSingleton<Main>
         {
             quest.current = Math.Min (quest.current + count, quest.target);
         }
-        RaiseUpdateQuest ();
+        Raise (UpdateQuest);
     }
 
     /// <summary>
@@ -444,15 +435,7 @@ public class Main : MonoSingleton<Main>
         {
             quest.isClaim = true;
             AddDiamond (quest.reward);
-            RaiseUpdateQuest ();
-        }
-    }
-
-    private void RaiseUpdateQuest ()
-    {
-        if (UpdateQuest != null)
-        {
-            UpdateQuest ();
+            Raise (UpdateQuest);
         }
     }
 
@@ -523,7 +506,7 @@ public class Main : MonoSingleton<Main>
         SaveGameData ();
     }
 
-    public void SaveGameData ()
+    private void SaveGameData ()
     {
         userData.PrepareForSaveGameData ();
         PlayerPrefs.SetString (saveKey, JsonConvert.SerializeObject (userData));

@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         public int nameHash;
         public float normalizedTime;
-        public float length;
     }
 
     public class Animator : Behaviour
@@ -111,11 +110,6 @@ namespace UnityEngine
             triggers.Add(name);
         }
 
-        public void ResetTrigger(string name)
-        {
-            triggers.Remove(name);
-        }
-
         public void SetInteger(string name, int value)
         {
             ints[name] = value;
@@ -131,19 +125,13 @@ namespace UnityEngine
             bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Begin();
             return new AnimatorStateInfo
             {
                 nameHash = current == null ? 0 : current.hash,
-                normalizedTime = current == null || current.length <= 0 ? 0 : stateTime / current.length,
-                length = current == null ? 0 : current.length
+                normalizedTime = current == null || current.length <= 0 ? 0 : stateTime / current.length
             };
         }
 
@@ -191,7 +179,7 @@ namespace UnityEngine
             }
             if (t.boolName != null)
             {
-                return GetBool(t.boolName) == t.boolValue;
+                return bools.TryGetValue(t.boolName, out bool value) && value == t.boolValue;
             }
             return t.onTimeUp && stateTime >= current.length;
         }

@@ -285,11 +285,7 @@ namespace UnityEngine
             object[] args = ps.Length == 0 ? null : new object[] { value ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) };
             try
             {
-                object result = m.Invoke(target, args);
-                if (result is IEnumerator routine && target is MonoBehaviour b)
-                {
-                    b.StartCoroutine(routine);
-                }
+                m.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
@@ -342,8 +338,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies a whole object tree. Public fields and [SerializeField] fields are copied one by
-        /// one; references into the original tree point at the copy, serializable classes and
+        /// Copies a whole object tree. Public fields are copied one by one; references into the original tree point at the copy, serializable classes and
         /// lists are copied, and other fields keep their initial values, as the engine does.
         /// </summary>
         internal static T Copy<T>(T original, Transform parent) where T : Object
@@ -406,7 +401,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetCustomAttribute<NonSerializedAttribute>() != null)
+                    if (f.IsInitOnly || !f.IsPublic)
                     {
                         continue;
                     }

@@ -33,11 +33,6 @@ namespace UnityEngine
             Console.Error.WriteLine("LOG: " + message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("WARNING: " + message);
-        }
-
         public static void LogError(object message)
         {
             Engine.Errors.Add(message.ToString());
@@ -199,9 +194,6 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
         VelocityChange
     }
 
@@ -210,19 +202,14 @@ namespace UnityEngine
         public bool useGravity = true;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity += mode == ForceMode.VelocityChange ? force : force * Time.deltaTime;
+            velocity += force;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
     {
     }
 

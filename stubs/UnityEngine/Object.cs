@@ -32,11 +32,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && destroyed;
@@ -92,10 +87,6 @@ namespace UnityEngine
         internal bool active = true;
 
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -336,7 +327,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         internal bool done;
         double waitUntil;
         int waitFrame;
@@ -344,7 +335,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Alive
@@ -361,22 +352,10 @@ namespace UnityEngine
         {
             try
             {
-                while (stack.Count > 0)
+                if (routine.MoveNext())
                 {
-                    IEnumerator top = stack.Peek();
-                    if (!top.MoveNext())
-                    {
-                        stack.Pop();
-                        continue;
-                    }
-                    object y = top.Current;
-                    if (y is IEnumerator nested)
-                    {
-                        stack.Push(nested);
-                        continue;
-                    }
                     waitFrame = Engine.frameCount + 1;
-                    waitUntil = y is WaitForSeconds w ? Time.timeAsDouble + w.seconds : 0;
+                    waitUntil = routine.Current is WaitForSeconds w ? Time.timeAsDouble + w.seconds : 0;
                     return;
                 }
             }
@@ -388,11 +367,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
