@@ -84,11 +84,17 @@ public static class SceneBuilder
         string[] widgetStates = { "BaseWidget_0", "MainMenuWidget_1", "MainWidget_2", "SkillWidget_3", "AchievementWidget_4", "SpecialWidget_5" };
         foreach (string widgetState in widgetStates)
         {
-            managerAnimator.controller.AddState("Base Layer." + widgetState);
+            managerAnimator.controller.AddState("Base Layer." + widgetState, 0.1f);
         }
-        for (int i = 0; i < widgetStates.Length; i++)
+        // BaseWidget_0, the entry state, creates the base widget and goes on to the main menu when
+        // its time is up; from there "state" picks the widget.
+        managerAnimator.controller.AddTransition("Base Layer.BaseWidget_0", "Base Layer.MainMenuWidget_1");
+        for (int from = 1; from < widgetStates.Length; from++)
         {
-            managerAnimator.controller.AddTransition(null, "Base Layer." + widgetStates[i], "state=" + i);
+            for (int i = 0; i < widgetStates.Length; i++)
+            {
+                managerAnimator.controller.AddTransition("Base Layer." + widgetStates[from], "Base Layer." + widgetStates[i], "state=" + i);
+            }
         }
         managerAnimator.SetInteger("state", (int)WidgetManagerStateBehavior.MAIN_MENU);
         manager.stateEventHandle = managerGo.AddComponent<SampleMecanimEventHandler>();

@@ -338,7 +338,7 @@ public class Main : MonoSingleton<Main>
     }
 
     /// <summary>
-    /// Short text for a value, e.g. 1500 gives 1.5K and 2300000 gives 2.3M.
+    /// Short text for a value, e.g. 1500 gives 1.5K and 2300000 gives 2.3M; under 1, two decimals.
     /// </summary>
     public string HumanReadableValueCount (double value)
     {
@@ -349,7 +349,7 @@ public class Main : MonoSingleton<Main>
             value /= 1000;
             unit++;
         }
-        return value.ToString ("0.#") + units [unit];
+        return value.ToString (Math.Abs (value) < 1 ? "0.##" : "0.#") + units [unit];
     }
     #endregion
 

@@ -42,12 +42,6 @@ public class Skill : MonoBehaviour
             heroController = heroEntryMod.heroController;
         }
         OnInitProcess ();
-        // A passive bonus for the current level may already be applied, so it is removed before
-        // adding it again to avoid counting it twice.
-        if (skillModel.level >= 1)
-        {
-            OnRemoveRemainPassiveProcess ();
-        }
         OnAddPassiveProcess ();
     }
 

@@ -132,8 +132,7 @@ public class SpecialItem : MonoBehaviour {
 	
 	private void UpdateDiamond()
 	{
-		// Any diamond change re-enables the button; affordability is not checked here.
-		useButton.isEnabled = true;
+		useButton.isEnabled = Main.instance.userData.diamond >= specialSkillModel.price;
 	}
 	
 	private void UpdateDetail()

@@ -101,7 +101,7 @@ public class UltraDynamite : Skill
             burnTime = 10;
             StartCoroutine (StartBurn ());
         }
-        // jumpHash is never unregistered here.
+        heroController.stateEventHandle.UnRegisterOnStateBegin (jumpHash, OnJumpBegin);
         heroController.stateEventHandle.UnRegisterOnStateBegin (actionHash, OnBegin);
         heroController.isUseSkill = false;
     }

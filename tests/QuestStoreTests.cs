@@ -96,6 +96,28 @@ public class QuestStoreTests
     }
 
     [Fact]
+    public void ASpecialSkillIsRefusedWithoutItsDiamondsAndBoughtOnceWithThem()
+    {
+        Main main = TestScene.Start();
+        TestScene.Do("click MainMenuWidget ChangeLocalState SPECIAL", "wait 2", "click SpecialItem 0 Select"); // DeadlyStrike, price 5
+        EnemyModel enemy = main.currentEnemy.enemyModel;
+        Assert.Equal(enemy.maxHp, enemy.currentHp);
+        Assert.Equal(0, main.userData.diamond);
+        Assert.Contains("SpecialItem/useButton: use (disabled)", Program.Show());
+
+        TapUntil(() => main.totalBossWaveCount == 2);
+        TestScene.Do("click MainMenuWidget ChangeLocalState ACHIEVEMENT", "wait 2", "click QuestItem 4 Claim"); // BossHunter
+        double diamonds = main.userData.diamond;
+        Assert.True(diamonds >= 5);
+        TestScene.Do("click MainMenuWidget ChangeLocalState SPECIAL", "wait 2");
+        enemy = main.currentEnemy.enemyModel;
+        TestScene.Do("click SpecialItem 0 Select", "click SpecialItem 0 Select");
+        Assert.Equal(enemy.maxHp / 2, enemy.currentHp, 6);
+        Assert.Equal(diamonds - 5, main.userData.diamond);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void StoreAddsThePacksDiamondsOnlyWhenPaid()
     {
         Main main = TestScene.Start();

@@ -10,13 +10,14 @@ public class SaveTests
         string folder = TestScene.NewSaveFolder();
         Main main = TestScene.Start(folder);
         TestScene.Do("tap 40");
-        main.AddGold(1000);
+        main.AddGold(1e6);
         main.AddDiamond(7);
-        TestScene.Do("click MainMenuWidget ChangeLocalState SKILL", "wait 2", "click SkillItem 0 LevelUp",
-            "click SkillWidget SelectHero 1", "wait 1", "click HeroBaseSkillItem 0 LevelUp", "wait 1");
+        // SkillItem 4 is UltraChop, a crit chance passive, taken to level 2.
+        TestScene.Do("click MainMenuWidget ChangeLocalState SKILL", "wait 2", "click SkillItem 0 LevelUp", "click SkillItem 1 LevelUp", "click SkillItem 2 LevelUp",
+            "click SkillItem 3 LevelUp", "click SkillItem 4 LevelUp", "click SkillItem 4 LevelUp", "click SkillWidget SelectHero 1", "wait 1", "click HeroBaseSkillItem 0 LevelUp", "wait 1");
         Assert.Equal(1, main.listHeroEntry[0].heroModel.level);
         Assert.Equal(1, main.playerHeroEntry.heroModel.listSkillModel[0].level);
-        double gold = main.userData.gold;
+        double gold = main.userData.gold, criChance = main.playerHeroEntry.heroModel.criChance;
         int wave = main.waveCount, totalWave = main.totalWaveCount;
         int[] quests = main.listDailyQuest.ConvertAll(q => q.current).ToArray();
         Engine.Broadcast("OnApplicationQuit");
@@ -27,9 +28,10 @@ public class SaveTests
         Assert.Equal(wave, loaded.waveCount);
         Assert.Equal(totalWave, loaded.totalWaveCount);
         Assert.Equal(quests, loaded.listDailyQuest.ConvertAll(q => q.current).ToArray());
-        Assert.Equal(2, quests[0]); // DailyTraining: one skill and one hero level-up
+        Assert.Equal(7, quests[0]); // DailyTraining: six skill and one hero level-ups
         Assert.Equal(1, loaded.listHeroEntry[0].heroModel.level);
         Assert.Equal(1, loaded.playerHeroEntry.heroModel.listSkillModel[0].level);
+        Assert.Equal(criChance, loaded.playerHeroEntry.heroModel.criChance, 6);
         Assert.True(loaded.listHeroEntry[0].heroController != null);
         Assert.True(loaded.playerHeroEntry.heroController != null);
         Assert.Contains(loaded.listSkill, s => s.skillModel.scriptName == "SpeciumRay");

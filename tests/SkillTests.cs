@@ -92,15 +92,43 @@ public class SkillTests
         Main main = StartOnSkillTab(1e6);
         HeroModel player = Hero(main, 0);
         // UltraChop, the fifth skill, adds crit chance.
-        TestScene.Do("click SkillItem 0 LevelUp", "click SkillItem 1 LevelUp", "click SkillItem 2 LevelUp", "click SkillItem 3 LevelUp", "click SkillItem 4 LevelUp");
-        SkillModel chop = Live(main, "UltraChop").skillModel;
+        TestScene.Do("click SkillItem 0 LevelUp", "click SkillItem 1 LevelUp", "click SkillItem 2 LevelUp", "click SkillItem 3 LevelUp");
         double chance = player.criChance;
 
         TestScene.Do("click SkillItem 4 LevelUp");
-        Assert.Equal(2, chop.level);
-        Assert.Equal(chance + chop.GetValueByLevel(2) - chop.GetValueByLevel(1), player.criChance, 6);
+        SkillModel chop = Live(main, "UltraChop").skillModel;
+        Assert.Equal(chance + chop.GetValueByLevel(1), player.criChance, 6);
         TestScene.Do("click SkillItem 4 LevelUp");
-        Assert.Equal(chance + chop.GetValueByLevel(3) - chop.GetValueByLevel(1), player.criChance, 6);
+        Assert.Equal(2, chop.level);
+        Assert.Equal(chance + chop.GetValueByLevel(2), player.criChance, 6);
+        TestScene.Do("click SkillItem 4 LevelUp");
+        Assert.Equal(chance + chop.GetValueByLevel(3), player.criChance, 6);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ASecondBlazingChargeCountsDownAndHitsAsTheFirst()
+    {
+        Main main = StartOnSkillTab(1e6, 2);
+        HeroModel warrior = Hero(main, 2);
+        warrior.criChance = 0;
+        warrior.attackWaitTime = 1000;
+        // UltraDynamite, the third skill, shows once the two before it have a level.
+        warrior.listSkillModel[0].level = warrior.listSkillModel[1].level = 1;
+        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        ActiveSkillButton button = Assert.Single(Shown<ActiveSkillButton>());
+        EnemyModel enemy = ToughEnemy(main);
+
+        double[] dealt = new double[2];
+        for (int use = 0; use < 2; use++)
+        {
+            double hp = enemy.currentHp;
+            TestScene.Do("click ActiveSkillButton 0 Select", "wait 6");
+            dealt[use] = hp - enemy.currentHp;
+            Assert.Matches(@"^00:00:2[56]$", button.coolDownTimerLabel.text);
+            TestScene.Do("wait 30");
+        }
+        Assert.Equal(dealt[0], dealt[1], 3);
         Assert.Empty(Engine.Errors);
     }
 
