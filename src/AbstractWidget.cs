@@ -70,6 +70,7 @@ public abstract class AbstractWidget : MonoBehaviour
 		}
 		else
 		{
+			OnEnterProcess();
 			OnEnterTransitionComplete();
 		}
 			
@@ -125,6 +126,7 @@ public abstract class AbstractWidget : MonoBehaviour
 		}
 		else
 		{
+			OnExitProcess();
 			OnExitTransitionComplete();
 		}
 		
@@ -156,12 +158,12 @@ public abstract class AbstractWidget : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Applies the manager state at once. The three-argument overload stores it and applies it only
-	/// after the exit finishes.
+	/// Applies the manager state at once and clears any stored one, so the exit applies nothing. The
+	/// three-argument overload stores it and applies it only after the exit finishes.
 	/// </summary>
 	public void ChangeState(WidgetManagerStateBehavior nextManagerState, object model = null)
 	{
-		this.nextManagerState = nextManagerState;
+		this.nextManagerState = WidgetManagerStateBehavior.NONE;
 		
 		if(nextManagerState != WidgetManagerStateBehavior.NONE)
 		{

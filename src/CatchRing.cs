@@ -75,9 +75,8 @@ public class CatchRing : Skill
             float val = AbUtilRand.RandRange(0f, 100f);
             if (val <= per)
             {
-                // Adds 2 to the damage multiplier on each proc; StartStun later resets it to 1
-                // instead of subtracting.
-                MonoSingleton<Main>.instance.currentEnemy.enemyModel.xDamage += 2;
+                // Doubles the damage, once however often it procs; StartStun later resets it to 1.
+                MonoSingleton<Main>.instance.currentEnemy.enemyModel.xDamage = 2;
             }
         }
     }

@@ -18,11 +18,10 @@ public class DeadlyStrike : SpecialSkill
     IEnumerator WaitForActiveTime()
     {
         var activeTime = GetActiveTime();
-        // Each step subtracts 0.2 but waits 0.02 s, so 5 units of active time end after about 0.5
-        // s.
+        // Each step subtracts the 0.02 s it waits, so an active time of 5 ends after about 5 s.
         while (activeTime > 0 && isDoActive)
         {
-            activeTime -= 0.2f;
+            activeTime -= 0.02f;
             yield return new WaitForSeconds(0.02f);
         }
 

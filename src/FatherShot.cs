@@ -14,6 +14,7 @@ public class FatherShot : Skill
     GameObject fireGo;
     int idleCount;
     float burnTime=10;
+    Coroutine burnCoroutine;
     static int idleToShootRayHash = Animator.StringToHash("Base Layer.IdleToShootRay");
 
     protected override void OnActiveProcess(EnemyModel enemy)
@@ -139,9 +140,12 @@ public class FatherShot : Skill
                 // stacks.
                 MonoSingleton<Main>.instance.currentEnemy.enemyModel.dot = skill.skillModel.value;
                 burnTime = 10;
-                // A new burn starts without stopping an earlier one; both tick down the shared
-                // burnTime, so the burn ends sooner.
-                StartCoroutine(StartBurn());
+                // A new burn stops an earlier one, so one loop counts down the shared burnTime.
+                if (burnCoroutine != null)
+                {
+                    StopCoroutine(burnCoroutine);
+                }
+                burnCoroutine = StartCoroutine(StartBurn());
             }
         }
 
@@ -178,9 +182,9 @@ public class FatherShot : Skill
         {
             Destroy(fireGo);
         }
-        if (MonoSingleton<Main>.instance.currentEnemy != null)
+        if (MonoSingleton<Main>.instance.currentEnemy != null && MonoSingleton<Main>.instance.currentEnemy.enemyModel == enemyModel)
         {
-            // Clears dot on whichever enemy is current when the burn ends.
+            // Clears dot on the burned enemy, if it is still the current one.
             MonoSingleton<Main>.instance.currentEnemy.enemyModel.dot = 0;
         }
     }

@@ -16,6 +16,8 @@ public class UltraDynamite : Skill
 
     float burnTime = 10;
 
+    Coroutine burnCoroutine;
+
     static int jumpHash = Animator.StringToHash ("Base Layer.JumpToUltraDynamite");
     static int actionHash = Animator.StringToHash ("Base Layer.UltraDynamite");
 
@@ -97,9 +99,14 @@ public class UltraDynamite : Skill
             fireGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_Fire_Enemy"), MonoSingleton<Main>.instance.currentEnemy.transform.position + Vector3.up * 0.75f, MonoSingleton<Main>.instance.currentEnemy.transform.rotation) as GameObject;
             // The burn sets dot to AfterBurn's value rather than adding to it.
             MonoSingleton<Main>.instance.currentEnemy.enemyModel.dot = afterBurnSkill.skillModel.value;
-            // Resetting burnTime lets a new burn extend a running StartBurn loop.
+            // A new burn restarts the timer and stops a running StartBurn loop, so one loop counts
+            // down burnTime.
             burnTime = 10;
-            StartCoroutine (StartBurn ());
+            if (burnCoroutine != null)
+            {
+                StopCoroutine (burnCoroutine);
+            }
+            burnCoroutine = StartCoroutine (StartBurn ());
         }
         heroController.stateEventHandle.UnRegisterOnStateBegin (jumpHash, OnJumpBegin);
         heroController.stateEventHandle.UnRegisterOnStateBegin (actionHash, OnBegin);
@@ -129,9 +136,9 @@ public class UltraDynamite : Skill
         {
             GameObject.Destroy (fireGo);
         }
-        if (MonoSingleton<Main>.instance.currentEnemy != null)
+        if (MonoSingleton<Main>.instance.currentEnemy != null && MonoSingleton<Main>.instance.currentEnemy.enemyModel == enemyModel)
         {
-            // dot is cleared on whichever enemy is current when the timer ends.
+            // dot is cleared on the burned enemy, if it is still the current one.
             MonoSingleton<Main>.instance.currentEnemy.enemyModel.dot = 0;
         }
     }

@@ -52,6 +52,10 @@ public class UltraFrost : Skill
         {
             enemyModel = Main.instance.currentEnemy.enemyModel;
 
+            if (iceGo != null)
+            {
+                Destroy(iceGo);
+            }
             iceGo =
                 (GameObject) Instantiate(
                     Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName + "_Enemy"),
@@ -79,7 +83,7 @@ public class UltraFrost : Skill
             var roll = AbUtilRand.RandRange(0f, 100f);
             if (roll <= chance)
             {
-                Main.instance.currentEnemy.enemyModel.xCriDmg += 1.5f;
+                Main.instance.currentEnemy.enemyModel.xCriDmg = 1.5f;
             }
 
             // Stops any running freeze so two coroutines never count down the shared freezeTime.
@@ -119,11 +123,11 @@ public class UltraFrost : Skill
         }
 
         // Clears the freeze on whichever enemy is current when the timer ends, and sets xCriDmg
-        // back to exactly 1 rather than subtracting the 1.5 added.
+        // back to the 0 an enemy starts with.
         if (Main.instance.currentEnemy != null)
         {
             Main.instance.currentEnemy.isFreeze = false;
-            Main.instance.currentEnemy.enemyModel.xCriDmg = 1;
+            Main.instance.currentEnemy.enemyModel.xCriDmg = 0;
             Main.instance.currentEnemy.animator.SetTrigger("isIdle");
         }
     }

@@ -22,7 +22,7 @@ public class UltraTimer : SpecialSkill
         var activeTime = GetActiveTime();
         while (activeTime > 0 && isDoActive)
         {
-            activeTime -= 0.2f;
+            activeTime -= 0.02f;
             yield return new WaitForSeconds(0.02f);
         }
 

@@ -17,8 +17,8 @@ public class ZRay : Skill
         if (Main.instance.currentEnemy != null)
         {
             var chance = 0f;
-            // Same level-based chance as UltraFrost: 100 when the skill value is at least the
-            // enemy level, minus 10 points per level above it.
+            // Same level-based chance as UltraFrost and CatchRing: 100 when the skill value is at
+            // least the enemy level, otherwise 60 minus 10 points per level above it.
             if (skillModel.value >= Main.instance.currentEnemy.enemyModel.level)
             {
                 chance = 100f;

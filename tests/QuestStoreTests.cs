@@ -77,6 +77,7 @@ public class QuestStoreTests
         Treasure chest = Object.FindObjectOfType<Treasure>();
         Assert.NotNull(chest);
         TestScene.Do("wait 4");
+        Assert.True(Object.FindObjectOfType<DeadlyStrike>().isDoActive && Object.FindObjectOfType<GoldConverter>().isDoActive);
         Assert.True(chest == null);
         Assert.Equal(gold + chest.treasureModel.value, main.userData.gold, 6);
 
@@ -85,6 +86,7 @@ public class QuestStoreTests
 
         int taps = Quest(main, "TapMaster").current;
         TestScene.Do("click SpecialItem 2 Select", "wait 1"); // TripleTap
+        Assert.True(Object.FindObjectOfType<UltraTimer>().isDoActive);
         Assert.True(Quest(main, "TapMaster").current > taps + 10);
         Assert.Equal(100 - 5 - 10 - 8 - 15, main.userData.diamond);
 

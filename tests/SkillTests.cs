@@ -133,6 +133,68 @@ public class SkillTests
     }
 
     [Fact]
+    public void BindingRingDoublesTheDamageOnTheStunnedEnemy()
+    {
+        Main main = StartOnSkillTab(1e6);
+        HeroModel player = Hero(main, 0);
+        player.criChance = 0;
+        TestScene.Do("click SkillItem 0 LevelUp", "click SkillItem 1 LevelUp", "click SkillItem 2 LevelUp", "click SkillItem 3 LevelUp",
+            "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        EnemyModel enemy = ToughEnemy(main);
+
+        // Binding Ring (value 2 against a level-0 enemy) always procs.
+        TestScene.Do("click ActiveSkillButton 2 Select", "wait 3", "tap");
+        Assert.Equal(1e9 - 2 * player.dpt, enemy.currentHp, 3);
+        TestScene.Do("wait 5", "tap");
+        Assert.Equal(1e9 - 3 * player.dpt, enemy.currentHp, 3);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void FrostBeamCastAgainDuringItsFreezeLeavesOneIceAndOneBonus()
+    {
+        Main main = StartOnSkillTab(1e9, 4);
+        HeroModel hero = Hero(main, 4);
+        hero.attackWaitTime = 1000;
+        // UltraFrost, the third skill, shows once the two before it have a level.
+        hero.listSkillModel[0].level = hero.listSkillModel[1].level = 1;
+        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        EnemyModel enemy = ToughEnemy(main);
+        System.Func<int> ice = () => Engine.AllObjects().Count(go => go.name.StartsWith("Skill_UltraFrost_Enemy"));
+
+        TestScene.Do("click ActiveSkillButton 0 Select", "wait 3");
+        Assert.Equal((1, 1.5), (ice(), enemy.xCriDmg));
+        // Cast again as the button does once Skill Refresh has ended its cooldown.
+        Live(main, "UltraFrost").gameObject.SendMessage("OnActive");
+        TestScene.Do("wait 3");
+        Assert.Equal((1, 1.5), (ice(), enemy.xCriDmg));
+        TestScene.Do("wait 5");
+        Assert.Equal((0, 0.0), (ice(), enemy.xCriDmg));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AfterBurnLastsTenSecondsFromTheLastBlazingCharge()
+    {
+        Main main = StartOnSkillTab(1e9, 2);
+        HeroModel warrior = Hero(main, 2);
+        warrior.attackWaitTime = 1000;
+        warrior.listSkillModel[0].level = warrior.listSkillModel[1].level = 1;
+        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp", "click SkillItem 3 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        EnemyModel enemy = ToughEnemy(main);
+
+        TestScene.Do("click ActiveSkillButton 0 Select", "wait 6");
+        Assert.Equal(Live(main, "AfterBurn").skillModel.value, enemy.dot);
+        // Cast again while it burns, as the button does once Skill Refresh has ended its cooldown.
+        Live(main, "UltraDynamite").gameObject.SendMessage("OnActive");
+        TestScene.Do("wait 10");
+        Assert.True(enemy.dot > 0);
+        TestScene.Do("wait 3");
+        Assert.Equal(0, enemy.dot);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void TapSkillBurnsTheEnemyAndTheBurnIsDealtEverySecond()
     {
         Main main = StartOnSkillTab(1e6);

@@ -85,6 +85,14 @@ public class WingTests
 	}
 
 	[Fact]
+	public void FirstDateOfAnIsoWeekIsItsMonday()
+	{
+		// 2021 starts on a Friday (its week 1 starts after it), 2026 on a Thursday (before it).
+		Assert.Equal(new DateTime(2021, 1, 4), WingUtility.FirstDateOfWeekISO8601(2021, 1));
+		Assert.Equal(new DateTime(2025, 12, 29), WingUtility.FirstDateOfWeekISO8601(2026, 1));
+	}
+
+	[Fact]
 	public void ToBase26WritesLettersAndSign()
 	{
 		Assert.Equal("A", BaseConverter.ToBase26(0));

@@ -74,7 +74,7 @@ namespace Wing
                 weekNum -= 1;
             }
             var result = firstThursday.AddDays(weekNum * 7);
-            return result.AddDays(-4);
+            return result.AddDays(-3);
         }
     }
 }
