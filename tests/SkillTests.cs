@@ -31,6 +31,19 @@ public class SkillTests
         return main;
     }
 
+    /// <summary>An ally bought with its third skill (the two before it have a level, which it needs)
+    /// and the items clicked after it, making no combo attacks, on the main tab.</summary>
+    static HeroModel AllyWithThirdSkill(Main main, int heroTag, params string[] moreClicks)
+    {
+        HeroModel hero = Hero(main, heroTag);
+        hero.attackWaitTime = 1000;
+        hero.listSkillModel[0].level = hero.listSkillModel[1].level = 1;
+        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp");
+        TestScene.Do(moreClicks);
+        TestScene.Do("click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        return hero;
+    }
+
     /// <summary>An enemy that lives through the test.</summary>
     static EnemyModel ToughEnemy(Main main)
     {
@@ -110,12 +123,8 @@ public class SkillTests
     public void ASecondBlazingChargeCountsDownAndHitsAsTheFirst()
     {
         Main main = StartOnSkillTab(1e6, 2);
-        HeroModel warrior = Hero(main, 2);
-        warrior.criChance = 0;
-        warrior.attackWaitTime = 1000;
-        // UltraDynamite, the third skill, shows once the two before it have a level.
-        warrior.listSkillModel[0].level = warrior.listSkillModel[1].level = 1;
-        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        // UltraDynamite, the warrior's third skill.
+        AllyWithThirdSkill(main, 2).criChance = 0;
         ActiveSkillButton button = Assert.Single(Shown<ActiveSkillButton>());
         EnemyModel enemy = ToughEnemy(main);
 
@@ -135,15 +144,18 @@ public class SkillTests
     [Fact]
     public void BindingRingDoublesTheDamageOnTheStunnedEnemy()
     {
-        Main main = StartOnSkillTab(1e6);
+        Main main = TestScene.Start();
         HeroModel player = Hero(main, 0);
         player.criChance = 0;
-        TestScene.Do("click SkillItem 0 LevelUp", "click SkillItem 1 LevelUp", "click SkillItem 2 LevelUp", "click SkillItem 3 LevelUp",
-            "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        // CatchRing, the fourth skill, shows once the three before it have a level (bought, their
+        // burn would hurt the enemy too).
+        player.listSkillModel[0].level = player.listSkillModel[1].level = player.listSkillModel[2].level = 1;
+        main.AddGold(1e6);
+        TestScene.Do("click MainMenuWidget ChangeLocalState SKILL", "wait 1", "click SkillItem 3 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
         EnemyModel enemy = ToughEnemy(main);
 
         // Binding Ring (value 2 against a level-0 enemy) always procs.
-        TestScene.Do("click ActiveSkillButton 2 Select", "wait 3", "tap");
+        TestScene.Do("click ActiveSkillButton 0 Select", "wait 3", "tap");
         Assert.Equal(1e9 - 2 * player.dpt, enemy.currentHp, 3);
         TestScene.Do("wait 5", "tap");
         Assert.Equal(1e9 - 3 * player.dpt, enemy.currentHp, 3);
@@ -154,11 +166,7 @@ public class SkillTests
     public void FrostBeamCastAgainDuringItsFreezeLeavesOneIceAndOneBonus()
     {
         Main main = StartOnSkillTab(1e9, 4);
-        HeroModel hero = Hero(main, 4);
-        hero.attackWaitTime = 1000;
-        // UltraFrost, the third skill, shows once the two before it have a level.
-        hero.listSkillModel[0].level = hero.listSkillModel[1].level = 1;
-        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        AllyWithThirdSkill(main, 4); // UltraFrost
         EnemyModel enemy = ToughEnemy(main);
         System.Func<int> ice = () => Engine.AllObjects().Count(go => go.name.StartsWith("Skill_UltraFrost_Enemy"));
 
@@ -177,10 +185,7 @@ public class SkillTests
     public void AfterBurnLastsTenSecondsFromTheLastBlazingCharge()
     {
         Main main = StartOnSkillTab(1e9, 2);
-        HeroModel warrior = Hero(main, 2);
-        warrior.attackWaitTime = 1000;
-        warrior.listSkillModel[0].level = warrior.listSkillModel[1].level = 1;
-        TestScene.Do("click HeroBaseSkillItem 0 LevelUp", "click SkillItem 2 LevelUp", "click SkillItem 3 LevelUp", "click MainMenuWidget ChangeLocalState MAIN", "wait 1");
+        AllyWithThirdSkill(main, 2, "click SkillItem 3 LevelUp"); // UltraDynamite and AfterBurn
         EnemyModel enemy = ToughEnemy(main);
 
         TestScene.Do("click ActiveSkillButton 0 Select", "wait 6");
