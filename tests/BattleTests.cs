@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 3: the battle (taps, damage, enemies, waves, boss, gold).</summary>
+/// <summary>The battle (taps, damage, enemies, waves, boss, gold).</summary>
 public class BattleTests
 {
     static HeroModel Player(Main main) => main.playerHeroEntry.heroModel;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue 5: quests, special skills, the diamond store and chests, through the scene.</summary>
+/// <summary>Quests, special skills, the diamond store and chests, through the scene.</summary>
 public class QuestStoreTests
 {
     static QuestModel Quest(Main main, string questName)

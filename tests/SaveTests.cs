@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: the save on quit or pause and the load at start.</summary>
+/// <summary>The save on quit or pause and the load at start.</summary>
 public class SaveTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue 7: the scene built in code, run by the frame loop and the start's commands.</summary>
+/// <summary>The scene built in code, run by the frame loop and the start's commands.</summary>
 public class SceneTests
 {
     static bool Open<T>() where T : AbstractWidget

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: buying heroes and skills, and every kind of skill at work.</summary>
+/// <summary>Buying heroes and skills, and every kind of skill at work.</summary>
 public class SkillTests
 {
     /// <summary>The shown components of a type, in screen order (as `click` counts them).</summary>
