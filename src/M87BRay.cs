@@ -37,7 +37,7 @@ public class M87BRay : Skill
         double allDamage = heroModel.dps * (7 * shootCount * (skillModel.value / shootCount));
         StartCoroutine (HitEnemy (10, allDamage, 1.5f));
 
-        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation) as GameObject;
+        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
         MasterAudio.PlaySound ("sfx_beam");
         // The shot ends after 2 seconds, which is after the 10 hits spread over 1.5 seconds.
         Invoke ("OnEndShootRay", 2);

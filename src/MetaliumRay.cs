@@ -34,7 +34,7 @@ public class MetaliumRay : Skill
         double allDamage = heroModel.dps * (7 * shootCount * (skillModel.value / shootCount));
         StartCoroutine (HitEnemy (10, allDamage, 1.5f));
 
-        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation) as GameObject;
+        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
         MasterAudio.PlaySound ("sfx_beam");
         // Ending releases isUseSkill and unregisters the state handler so the next trigger does
         // not fire the ray twice.

@@ -35,7 +35,7 @@ public class PunchLaser : Skill
 
         // The position comes from the head point, but the rotation still comes from the beam
         // point.
-        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxHeadSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation) as GameObject;
+        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxHeadSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
         MasterAudio.PlaySound ("sfx_beam");
         // The 2 seconds outlast the 1.5-second hit spread, so all 10 hits land before the cooldown
         // restarts.

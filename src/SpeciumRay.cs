@@ -30,7 +30,7 @@ public class SpeciumRay : Skill
         double allDamage = heroModel.dpt * (7 * shootCount * (skillModel.value / shootCount));
         StartCoroutine (HitEnemy (10, allDamage, 1.5f));
 
-        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation) as GameObject;
+        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
         MasterAudio.PlaySound ("sfx_beam");
         // Activation is reported when the beam fires, not when the jump starts.
         OnDoActive ();

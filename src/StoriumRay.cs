@@ -33,7 +33,7 @@ public class StoriumRay : Skill
         double allDamage = heroModel.dps * (7 * shootCount * (skillModel.value / shootCount));
         StartCoroutine (HitEnemy (10, allDamage, 1.5f));
 
-        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation) as GameObject;
+        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
         MasterAudio.PlaySound ("sfx_beam");
         // OnEndShootRay restarts the cooldown, so the skill repeats for as long as it exists.
         Invoke ("OnEndShootRay", 2);

@@ -61,7 +61,7 @@ public class TapAllyController : TapCharacterController
 	public override void Attack()
 	{
 		animator.SetTrigger("isAttack");
-		GameObject fxAtk = (GameObject)Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
+		GameObject fxAtk = Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
 		Destroy(fxAtk, 0.5f);
 	}
 
@@ -71,7 +71,7 @@ public class TapAllyController : TapCharacterController
 		// e.g. dps 10, wait 3 gives 7.5 per hit, 30 per combo.
 		double _damage = (heroModel.dps * heroModel.attackWaitTime) / 4;
 		Main.instance.DoDamage(_damage, heroModel, 0);
-		GameObject fxAtk = (GameObject)Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
+		GameObject fxAtk = Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
 		Destroy(fxAtk, 0.5f);
 		MasterAudio.PlaySound("sfx_maleeHitLight");
 	}

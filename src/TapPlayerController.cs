@@ -24,7 +24,7 @@ public class TapPlayerController : TapCharacterController
 	public override void Attack()
 	{
 		animator.SetTrigger("isAttack");
-		GameObject fxAtk = (GameObject)Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
+		GameObject fxAtk = Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
 		Destroy(fxAtk, 0.5f);
 	}
 

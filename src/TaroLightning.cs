@@ -38,7 +38,7 @@ public class TaroLightning : Skill
                     // Only one spark effect exists at a time.
                     GameObject.Destroy (sparkGo);
                 }
-                sparkGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_Spark_Enemy"), MonoSingleton<Main>.instance.currentEnemy.transform.position + Vector3.up * 0.75f, MonoSingleton<Main>.instance.currentEnemy.transform.rotation) as GameObject;
+                sparkGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_Spark_Enemy"), MonoSingleton<Main>.instance.currentEnemy.transform.position + Vector3.up * 0.75f, MonoSingleton<Main>.instance.currentEnemy.transform.rotation);
                 MonoSingleton<Main>.instance.currentEnemy.enemyModel.criChance += 10;
                 StartCoroutine (StartSpark ());
             }

@@ -66,7 +66,7 @@ public class UltraDynamite : Skill
         double allDamage = (heroModel.dps * (30 + skillModel.value / 100));
         StartCoroutine (HitEnemy (10, allDamage, 1.5f));
 
-        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.transform.position, heroController.transform.rotation) as GameObject;
+        GameObject fxBeamGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_" + skillModel.scriptName), heroController.transform.position, heroController.transform.rotation);
         Destroy (fxBeamGo, 2);
     }
 
@@ -96,7 +96,7 @@ public class UltraDynamite : Skill
             {
                 GameObject.Destroy (fireGo);
             }
-            fireGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_Fire_Enemy"), MonoSingleton<Main>.instance.currentEnemy.transform.position + Vector3.up * 0.75f, MonoSingleton<Main>.instance.currentEnemy.transform.rotation) as GameObject;
+            fireGo = Instantiate (Resources.Load<GameObject> ("SkillPrefabs/Skill_Fire_Enemy"), MonoSingleton<Main>.instance.currentEnemy.transform.position + Vector3.up * 0.75f, MonoSingleton<Main>.instance.currentEnemy.transform.rotation);
             // The burn sets dot to AfterBurn's value rather than adding to it.
             MonoSingleton<Main>.instance.currentEnemy.enemyModel.dot = afterBurnSkill.skillModel.value;
             // A new burn restarts the timer and stops a running StartBurn loop, so one loop counts

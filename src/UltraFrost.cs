@@ -35,7 +35,7 @@ public class UltraFrost : Skill
 
     void ShootRay()
     {
-        var fxGo = (GameObject)Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName)
+        var fxGo = Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName)
             , heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
 
         MasterAudio.PlaySound("sfx_beam", 1);
@@ -57,7 +57,7 @@ public class UltraFrost : Skill
                 Destroy(iceGo);
             }
             iceGo =
-                (GameObject) Instantiate(
+                Instantiate(
                     Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName + "_Enemy"),
                     Main.instance.currentEnemy.transform.position, Main.instance.currentEnemy.transform.rotation);
 

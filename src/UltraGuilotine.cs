@@ -43,7 +43,7 @@ public class UltraGuilotine : Skill
     {
         if (Main.instance.currentEnemy != null)
         {
-            var fxGo = (GameObject)Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName)
+            var fxGo = Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName)
                 , heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
 
             // The projectile aims 0.5 units above the enemy position taken at throw time and does

@@ -44,7 +44,7 @@ public class WideShot : Skill
         // Ten equal hits spread over 1.5 s, one every 0.15 s.
         StartCoroutine(HitEnemy(10, allDamage, 1.5f));
 
-        var fxGo = (GameObject)Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName)
+        var fxGo = Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_" + skillModel.scriptName)
             , heroController.fxBeamSpawnPos.transform.position, heroController.fxBeamSpawnPos.transform.rotation);
 
         MasterAudio.PlaySound("sfx_beam", 1);

@@ -39,7 +39,7 @@ public class ZRay : Skill
                     Destroy(sparkGo);
                 }
 
-                sparkGo = (GameObject)Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_Spark_Enemy"),
+                sparkGo = Instantiate(Resources.Load<GameObject>("SkillPrefabs/Skill_Spark_Enemy"),
                     Main.instance.currentEnemy.transform.position + new Vector3(0, 0.75f, 0),
                     Main.instance.currentEnemy.transform.rotation);
                 // Raises crit chance on the enemy model itself, so the bonus stays with that
