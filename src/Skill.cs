@@ -31,8 +31,8 @@ public class Skill : MonoBehaviour
     {
         this.skillModel = skillModel;       
         this.heroModel = heroModel;
-        // A heroTag of 0 means the player hero; other tags are looked up in listHeroEntry.
-        if (heroModel.heroTag == 0)
+        // The player hero has its own entry; other tags are looked up in listHeroEntry.
+        if (heroModel.heroTag == HeroTag.PLAYER)
         {
             heroController = MonoSingleton<Main>.instance.playerHeroEntry.heroController;
         }
