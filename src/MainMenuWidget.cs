@@ -70,7 +70,7 @@ public class MainMenuWidget : AbstractWidget
     /// </summary>
     private void CheckForNewUnlockable()
     {
-        bool newUnlockable = false; ;
+        bool newUnlockable = false;
 
         // This copy also holds the player hero, so the skill pass below covers the player's
         // skills. The hero pass uses only listHeroEntry.

@@ -154,11 +154,11 @@ public class UltraDynamite : Skill
         jumpSequence.Append(heroController.realGo.transform.DOMoveY(jumpMidY, 0.25f));
         jumpSequence.Append(heroController.realGo.transform.DOMoveY(heroController.nearEnemyPos.transform.position.y, 0.25f));
         
-        Sequence waterSequence = DOTween.Sequence();
-        waterSequence.Join(heroController.realGo.transform.DOMoveX(toPos.x, 0.5f));
-        waterSequence.Join(heroController.realGo.transform.DOMoveZ(toPos.z, 0.5f));
-        waterSequence.Join(jumpSequence);
-        waterSequence.AppendCallback(callbackFunc);
+        Sequence jumpToSequence = DOTween.Sequence();
+        jumpToSequence.Join(heroController.realGo.transform.DOMoveX(toPos.x, 0.5f));
+        jumpToSequence.Join(heroController.realGo.transform.DOMoveZ(toPos.z, 0.5f));
+        jumpToSequence.Join(jumpSequence);
+        jumpToSequence.AppendCallback(callbackFunc);
     }
 
     public override float GetActiveTime ()

@@ -101,11 +101,10 @@ public class UserData
 
         foreach (HeroModel item in listHeroModel)
         {
-            HeroModel model = item;
             // Saved heroes are matched by heroTag; a tag with no entry makes Find return null and
             // Load throws.
-            HeroEntry entry = Main.instance.listHeroEntry.Find(x => x.heroModel.heroTag == model.heroTag);
-            entry.heroModel.Load(model);
+            HeroEntry entry = Main.instance.listHeroEntry.Find(x => x.heroModel.heroTag == item.heroTag);
+            entry.heroModel.Load(item);
         }
 
         // Heroes are created only after every model is loaded, and only those with level above 0.
@@ -114,11 +113,11 @@ public class UserData
             if (item.heroModel.level > 0)
             {
                 Main.instance.CreateHero(item.heroModel);
-                foreach (SkillModel item1 in item.heroModel.listSkillModel)
+                foreach (SkillModel skillModel in item.heroModel.listSkillModel)
                 {
-                    if (item1.level > 0)
+                    if (skillModel.level > 0)
                     {
-                        Main.instance.CreateSkill(item1, item.heroModel);
+                        Main.instance.CreateSkill(skillModel, item.heroModel);
                     }
                 }
             }
