@@ -63,14 +63,13 @@ public abstract class AbstractWidget : MonoBehaviour
 	
 	private void OnEnter()
 	{
+		OnEnterProcess();
 		if(widgetTransition != null)
 		{
-			OnEnterProcess();
 			widgetTransition.OnEnter();
 		}
 		else
 		{
-			OnEnterProcess();
 			OnEnterTransitionComplete();
 		}
 			
@@ -119,14 +118,13 @@ public abstract class AbstractWidget : MonoBehaviour
 	{
 		ChangeState(WidgetStateBehavior.EXIT);
 		
+		OnExitProcess();
 		if(widgetTransition != null)
 		{
-			OnExitProcess();
 			widgetTransition.OnExit();
 		}
 		else
 		{
-			OnExitProcess();
 			OnExitTransitionComplete();
 		}
 		
