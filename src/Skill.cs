@@ -38,8 +38,8 @@ public class Skill : MonoBehaviour
         }
         else
         {
-            HeroEntry heroEntryMod = MonoSingleton<Main>.instance.listHeroEntry.Find (x => x.heroModel.heroTag == heroModel.heroTag);
-            heroController = heroEntryMod.heroController;
+            HeroEntry heroEntry = MonoSingleton<Main>.instance.listHeroEntry.Find (x => x.heroModel.heroTag == heroModel.heroTag);
+            heroController = heroEntry.heroController;
         }
         OnInitProcess ();
         OnAddPassiveProcess ();

@@ -69,8 +69,8 @@ public class TapAllyController : TapCharacterController
 	{
 		// Each of the four combo states calls this, so a full combo deals dps * attackWaitTime;
 		// e.g. dps 10, wait 3 gives 7.5 per hit, 30 per combo.
-		double _damage = (heroModel.dps * heroModel.attackWaitTime) / 4;
-		Main.instance.DoDamage(_damage, heroModel, 0);
+		double damage = (heroModel.dps * heroModel.attackWaitTime) / 4;
+		Main.instance.DoDamage(damage, heroModel, 0);
 		GameObject fxAtk = Instantiate(fxAttack, fxAttackSpawnPos.transform.position, fxAttackSpawnPos.transform.rotation);
 		Destroy(fxAtk, 0.5f);
 		MasterAudio.PlaySound("sfx_maleeHitLight");

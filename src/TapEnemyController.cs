@@ -58,8 +58,8 @@ public class TapEnemyController : MonoBehaviour
 		if (!isDie)
 		{
 			animator.SetBool("isDie", true);
-			Vector3 _dir = (Vector3.up - transform.forward).normalized;
-			rigidbody.AddForce(_dir * explodeForce, ForceMode.VelocityChange);
+			Vector3 direction = (Vector3.up - transform.forward).normalized;
+			rigidbody.AddForce(direction * explodeForce, ForceMode.VelocityChange);
 			rigidbody.useGravity = true;
 			isDie = true;
 			Invoke("ShowExplode", 1f);
